@@ -1,0 +1,58 @@
+using BepInEx.Configuration;
+using InsiderItems.Buffs;
+using R2API;
+using RoR2;
+using RoR2.Orbs;
+using System;
+using R2API.Utils;
+using UnityEngine.Networking;
+using UnityEngine;
+
+namespace InsiderItems.Flags
+{
+    class JeraCloneIndicator : ItemBase<JeraCloneIndicator>
+    {
+        public override string ItemName => "Jera Clone";
+
+        public override string ItemLangTokenName => "FLAG_JERACLONE";
+
+        public override string ItemPickupDesc => "You shouldn't see this.";
+
+        public override string ItemFullDescription => "You shouldn't see this.";
+
+        public override string ItemLore => "You shouldn't see this.";
+
+        public override ItemTier Tier => ItemTier.NoTier;
+
+        public override GameObject ItemModel => Assets.resources.LoadAsset<GameObject>("Assets/Import/drumstick/drumstick.prefab");
+
+        public override Sprite ItemIcon => Assets.resources.LoadAsset<Sprite>("Assets/Import/drumstick/finish2.png");
+
+        public override ItemTag[] ItemTags => new ItemTag[] { ItemTag.Utility };
+
+        public override bool IsHidden => true;
+
+        public override void Init(ConfigFile config)
+        {
+            CreateConfig(config);
+            CreateLang();
+            CreateItem();
+            Hooks();
+        }
+
+        public override void CreateConfig(ConfigFile config)
+        {
+        }
+
+        public override ItemDisplayRuleDict CreateItemDisplayRules()
+        {
+            var rules = new ItemDisplayRuleDict();
+
+            return rules;
+        }
+
+        public override void Hooks()
+        {
+        }
+    }
+}
