@@ -13,12 +13,12 @@ namespace InsiderItems
         {
             GlobalEventManager.onCharacterLevelUp += ChangelingSoul.GlobalEventManager_onCharacterLevelUp;
             R2API.RecalculateStatsAPI.GetStatCoefficients += ChangelingSoul.SoulIncrease;
-            On.RoR2.ChestBehavior.ItemDrop += EmployeeBadge.EmployeeBadgeFunction;
-            On.RoR2.BarrelInteraction.OnInteractionBegin += InteractionBuff.Interact;
-            On.RoR2.GlobalEventManager.OnHitAll += VoidLeech.Leech;
-            On.RoR2.GlobalEventManager.OnHitEnemy += Accelerator.Explode;
-            GlobalEventManager.onCharacterDeathGlobal += VoidAegis.OnGlobalDeath;
-            On.RoR2.EquipmentSlot.OnEquipmentExecuted += CandyBracelet.UseEquipment;
+            On.RoR2.ChestBehavior.ItemDrop += EmployeeBadge.instance.EmployeeBadgeFunction;
+            On.RoR2.BarrelInteraction.OnInteractionBegin += InteractionBuff.instance.Interact;
+            On.RoR2.GlobalEventManager.OnHitAll += VoidLeech.instance.Leech;
+            On.RoR2.GlobalEventManager.OnHitEnemy += Accelerator.instance.Explode;
+            GlobalEventManager.onCharacterDeathGlobal += VoidAegis.instance.OnGlobalDeath;
+            EquipmentSlot.onServerEquipmentActivated += CandyBracelet.instance.UseEquipment;
             On.EntityStates.GenericCharacterMain.ApplyJumpVelocity += Steve.JumpVelocity;
         }
     }

@@ -1,0 +1,25 @@
+using System.Reflection;
+using UnityEngine;
+
+namespace InsiderItems
+{
+    public static class Assets // the asset bundles embedded in the plugin
+    {
+        public static AssetBundle resources;
+        public static AssetBundle resources2;
+
+        public static void Init()
+        {
+            resources = Load("InsiderItems.insideritems");
+            resources2 = Load("InsiderItems.insideritems2");
+        }
+
+        private static AssetBundle Load(string name)
+        {
+            using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(name))
+            {
+                return AssetBundle.LoadFromStream(stream);
+            }
+        }
+    }
+}
