@@ -36,6 +36,7 @@ namespace RoR2
         public SkillLocator skillLocator;
         public InputBankTest inputBank;
         public TeamComponent teamComponent;
+        public EquipmentSlot equipmentSlot;
         public HurtBox mainHurtBox;
 
         private Dictionary<BuffDef, int> buffs;
@@ -53,6 +54,7 @@ namespace RoR2
             skillLocator = GetComponent<SkillLocator>();
             inputBank = GetComponent<InputBankTest>();
             teamComponent = GetComponent<TeamComponent>();
+            equipmentSlot = GetComponent<EquipmentSlot>();
             mainHurtBox = GetComponent<HurtBox>();
             buffs = new Dictionary<BuffDef, int>();
             timedBuffs = new List<TimedBuff>();
