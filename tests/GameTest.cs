@@ -69,6 +69,13 @@ namespace InsiderItems.Tests
             return body;
         }
 
+        protected static CharacterBody Holding(string equipment, params ItemDef[] items)
+        {
+            CharacterBody player = Player(items);
+            player.inventory.SetEquipmentIndex(EquipmentCatalog.allEquipmentDefs.Single(def => def.name == "INSIDER_EQUIPMENT_" + equipment).equipmentIndex);
+            return player;
+        }
+
         protected static CharacterBody Monster(string bodyName = "GolemBody", float x = 2f) => Spawn(TeamIndex.Monster, bodyName, x);
 
         // An attack as the game deals it.

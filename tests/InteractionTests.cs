@@ -1,7 +1,6 @@
 using System.Linq;
 using EntityStates;
 using InsiderItems.Buffs;
-using InsiderItems.Equipment;
 using InsiderItems.Flags;
 using InsiderItems.Items;
 using RoR2;
@@ -12,13 +11,6 @@ namespace InsiderItems.Tests
 {
     public class InteractionTests : GameTest
     {
-        private static CharacterBody PlayerWithJournal(params ItemDef[] items)
-        {
-            CharacterBody player = Player(items);
-            player.inventory.SetEquipmentIndex(EquipmentCatalog.allEquipmentDefs.Single(def => def.name == "INSIDER_EQUIPMENT_JOURNAL").equipmentIndex);
-            return player;
-        }
-
         [Fact]
         public void CheeseWheelGivesWheelingForItsTimeOnUtilityOnly()
         {
@@ -92,7 +84,7 @@ namespace InsiderItems.Tests
         [Fact]
         public void CandyBraceletHealsOnEquipmentUse()
         {
-            CharacterBody player = PlayerWithJournal(CandyBracelet.instance.ItemDef);
+            CharacterBody player = Holding("JOURNAL", CandyBracelet.instance.ItemDef);
             Hit(Monster(), player, 50f);
             Assert.True(player.equipmentSlot.ExecuteIfReady());
             Assert.Equal(60f + 5.5f, player.healthComponent.health, 3);
@@ -105,7 +97,7 @@ namespace InsiderItems.Tests
         [Fact]
         public void BrassTrumpetGivesBarrierAndWithStacksWarCry()
         {
-            CharacterBody player = PlayerWithJournal(Trumpet.instance.ItemDef);
+            CharacterBody player = Holding("JOURNAL", Trumpet.instance.ItemDef);
             player.equipmentSlot.ExecuteIfReady();
             Assert.Equal(110f, player.healthComponent.barrier);
             Assert.False(player.HasBuff(RoR2Content.Buffs.WarCryBuff));

@@ -19,7 +19,6 @@ namespace UnityEngine
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
         public static float Distance(Vector3 a, Vector3 b) => (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
@@ -73,9 +72,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static System.Random generator = new System.Random();
-
-        public static void InitState(int seed) => generator = new System.Random(seed);
+        private static readonly System.Random generator = new System.Random();
 
         public static int Range(int minInclusive, int maxExclusive) => generator.Next(minInclusive, maxExclusive);
 
