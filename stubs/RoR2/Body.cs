@@ -140,9 +140,13 @@ namespace RoR2
             AddBuff(buffDef);
         }
 
-        // The host runs this each fixed step: timed buffs run out, and a body out of harm for 7 seconds is out of danger.
+        // The host runs this each fixed step: skills recharge, timed buffs run out, and a body out of harm for 7 seconds is out of danger.
         public void FixedUpdate()
         {
+            foreach (GenericSkill skill in GetComponents<GenericSkill>())
+            {
+                skill.cooldownRemaining = Mathf.Max(0f, skill.cooldownRemaining - Time.fixedDeltaTime);
+            }
             foreach (TimedBuff timed in timedBuffs.ToArray())
             {
                 timed.timer -= Time.fixedDeltaTime;
