@@ -58,6 +58,7 @@ namespace InsiderItems
             EquipmentDef.pickupModelPrefab = EquipmentModel;
             EquipmentDef.pickupIconSprite = EquipmentIcon;
             EquipmentDef.cooldown = Cooldown;
+            EquipmentDef.canDrop = true;
 
             ItemAPI.Add(new CustomEquipment(EquipmentDef, CreateItemDisplayRules()));
             On.RoR2.EquipmentSlot.PerformEquipmentAction += PerformEquipmentAction;

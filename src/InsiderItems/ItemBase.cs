@@ -67,7 +67,7 @@ namespace InsiderItems
             ItemDef.pickupModelPrefab = ItemModel;
             ItemDef.pickupIconSprite = ItemIcon;
             ItemDef.hidden = IsHidden;
-            ItemDef.tier = Tier;
+            ItemDef.deprecatedTier = Tier;
             ItemDef.tags = ItemTags;
             CreateAchievementLang();
 
@@ -83,9 +83,13 @@ namespace InsiderItems
 
             if (IsVoid)
             {
-                var contagious = DLC1Content.ItemRelationshipTypes.ContagiousItem;
-                ItemCatalog.itemRelationships[contagious] = ItemCatalog.itemRelationships[contagious]
-                    .Concat(new[] { new ItemDef.Pair { itemDef1 = VoidReplacementDef, itemDef2 = ItemDef } }).ToArray();
+                On.RoR2.Items.ContagiousItemManager.Init += (orig) =>
+                {
+                    var contagious = DLC1Content.ItemRelationshipTypes.ContagiousItem;
+                    ItemCatalog.itemRelationships[contagious] = ItemCatalog.itemRelationships[contagious]
+                        .Concat(new[] { new ItemDef.Pair { itemDef1 = VoidReplacementDef, itemDef2 = ItemDef } }).ToArray();
+                    orig();
+                };
             }
         }
 

@@ -113,6 +113,17 @@ namespace On.RoR2
     }
 }
 
+namespace On.RoR2.Items
+{
+    public static class ContagiousItemManager
+    {
+        public delegate void orig_Init();
+        public delegate void hook_Init(orig_Init orig);
+        public static event hook_Init Init;
+        internal static void InvokeInit(orig_Init body) => HookChain.Build(Init, body, (h, o) => () => h(o))();
+    }
+}
+
 namespace On.EntityStates
 {
     using global::RoR2;

@@ -302,7 +302,7 @@ namespace RoR2
         // A void item held turns every stack of the item it corrupts into itself.
         private void Corrupt()
         {
-            foreach (ItemDef.Pair pair in ItemCatalog.itemRelationships[DLC1Content.ItemRelationshipTypes.ContagiousItem])
+            foreach (ItemDef.Pair pair in Items.ContagiousItemManager.transformations)
             {
                 int count = GetItemCount(pair.itemDef1);
                 if (count > 0 && GetItemCount(pair.itemDef2) > 0)

@@ -38,7 +38,8 @@ namespace RoR2
         public string pickupToken;
         public string descriptionToken;
         public string loreToken;
-        public ItemTier tier;
+        public ItemTier deprecatedTier;
+        public ItemTier tier => deprecatedTier;
         public ItemTag[] tags;
         public bool hidden;
         public GameObject pickupModelPrefab;
@@ -62,6 +63,7 @@ namespace RoR2
         public GameObject pickupModelPrefab;
         public Sprite pickupIconSprite;
         public float cooldown;
+        public bool canDrop;
     }
 
     public class BuffDef : ScriptableObject
@@ -174,7 +176,7 @@ namespace RoR2
             public static readonly ItemDef ScrapGreen = Item("ScrapGreen", ItemTier.Tier2);
             public static readonly ItemDef ScrapRed = Item("ScrapRed", ItemTier.Tier3);
 
-            private static ItemDef Item(string name, ItemTier tier) => ItemCatalog.Register(new ItemDef { name = name, nameToken = "ITEM_" + name.ToUpperInvariant() + "_NAME", tier = tier });
+            private static ItemDef Item(string name, ItemTier tier) => ItemCatalog.Register(new ItemDef { name = name, nameToken = "ITEM_" + name.ToUpperInvariant() + "_NAME", deprecatedTier = tier });
         }
 
         public static class Buffs
@@ -242,7 +244,19 @@ namespace RoR2.ContentManagement
 
 namespace RoR2.Items
 {
-    internal class Placeholder
+    // The game builds its corruption table once, when its catalogs are ready after the plugins have loaded: here as the first run wakes.
+    public static class ContagiousItemManager
     {
+        internal static ItemDef.Pair[] transformations = new ItemDef.Pair[0];
+        private static bool initialized;
+
+        internal static void Init()
+        {
+            if (!initialized)
+            {
+                initialized = true;
+                On.RoR2.Items.ContagiousItemManager.InvokeInit(() => transformations = ItemCatalog.itemRelationships[DLC1Content.ItemRelationshipTypes.ContagiousItem]);
+            }
+        }
     }
 }

@@ -19,10 +19,12 @@ namespace RoR2
         public int stageClearCount;
         public float difficultyCoefficient = 1f;
 
-        // A run starts as it wakes: its managers come up, the profile's achievements install, and the start is announced.
+        // A run starts as it wakes: the corruption table is built the first time, its managers come up, the profile's achievements
+        // install, and the start is announced.
         private void Awake()
         {
             instance = this;
+            Items.ContagiousItemManager.Init();
             seed = (ulong)UnityEngine.Random.Range(0, int.MaxValue);
             TeamManager.instance = gameObject.AddComponent<TeamManager>();
             RunArtifactManager.instance = gameObject.AddComponent<RunArtifactManager>();
