@@ -110,11 +110,11 @@ namespace InsiderItems.Tests
         }
 
         [Fact]
-        public void KenosViRaisesBaseShieldOnKill()
+        public void KenosViRaisesBaseShieldOnKillForEachStack()
         {
-            CharacterBody player = Player(VoidAegis.instance.ItemDef);
+            CharacterBody player = Player(VoidAegis.instance.ItemDef, VoidAegis.instance.ItemDef, VoidAegis.instance.ItemDef);
             Hit(player, Monster("LemurianBody"), 100f);
-            Assert.Equal(1f, player.baseMaxShield);
+            Assert.Equal(3f, player.baseMaxShield);
         }
 
         [Fact]

@@ -26,7 +26,8 @@ namespace InsiderItems.Tests
             Directory.SetCurrentDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "BepInEx", "config", InsiderItemsPlugin.PluginGUID + ".cfg"),
                 "[Item: Cheese Wheel]\nBuff Time = 5\n[Item: Charged Bullet Accelerator]\nChance = 100\n" +
-                "[Item: Grilled Ham]\nChance = 100\n[Item: Defunct Snake Repellent]\nChance = 100\n[Item: Employee Badge]\nChance = 100\n");
+                "[Item: Grilled Ham]\nChance = 100\n[Item: Defunct Snake Repellent]\nChance = 100\n[Item: Employee Badge]\nChance = 100\n" +
+                "[Item: Ommoran Chunk]\nDamage Increase = five\n");
             Plugin = new GameObject("BepInEx").AddComponent<InsiderItemsPlugin>();
         }
 

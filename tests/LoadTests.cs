@@ -23,9 +23,10 @@ namespace InsiderItems.Tests
         }
 
         [Fact]
-        public void ConfigValueWrittenBeforeLoadIsUsedAndEveryEntryIsWritten()
+        public void ConfigValuesWrittenBeforeLoadAreUsedOrKeepTheirDefaultAndEveryEntryIsWritten()
         {
             Assert.Contains("for 5 <style=cStack>(+5 per stack)</style> seconds", Language.GetString("INSIDER_ITEM_CHEESEWHEEL_DESCRIPTION"));
+            Assert.Contains("damage by 2</style> <style=cStack>(+2 per stack)", Language.GetString("INSIDER_ITEM_OMMORAN_DESCRIPTION"));
 
             string file = File.ReadAllText(Config.ConfigFilePath);
             Assert.Contains("[Item: Cheese Wheel]", file);

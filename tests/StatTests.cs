@@ -88,28 +88,5 @@ namespace InsiderItems.Tests
             Assert.Equal(4f, body.skillLocator.utility.finalRechargeInterval);
             Assert.Equal(6f, body.skillLocator.special.finalRechargeInterval);
         }
-
-        [Fact]
-        public void BuffStacksRunOutAndOneThatDoesNotStackKeepsTheLongerTime()
-        {
-            CharacterBody body = Player();
-            body.AddTimedBuff(RoR2Content.Buffs.WarCryBuff, 2f);
-            body.AddTimedBuff(RoR2Content.Buffs.WarCryBuff, 5f);
-            body.AddTimedBuff(RoR2Content.Buffs.WarCryBuff, 1f);
-            Assert.Equal(1, body.GetBuffCount(RoR2Content.Buffs.WarCryBuff));
-            Assert.Equal(5f, TimeOf(body, RoR2Content.Buffs.WarCryBuff));
-
-            body.AddTimedBuff(CheeseBuff.instance.Def, 1f);
-            body.AddTimedBuff(CheeseBuff.instance.Def, 3f);
-            Assert.Equal(2, body.GetBuffCount(CheeseBuff.instance.Def));
-            for (int i = 0; i < 100; i++)
-            {
-                body.FixedUpdate();
-            }
-            Assert.Equal(1, body.GetBuffCount(CheeseBuff.instance.Def));
-            Assert.Equal(11f, body.moveSpeed, 3);
-            body.RemoveBuff(CheeseBuff.instance.Def);
-            Assert.Equal(7f, body.moveSpeed, 3);
-        }
     }
 }

@@ -1,15 +1,18 @@
-// Stand-in for BepInEx.Configuration: a plugin's .cfg file, read once, with an entry bound for each setting.
+// Stand-in for BepInEx.Configuration: a plugin's .cfg file, read once, with an entry bound for each setting; a written
+// value that does not parse keeps the entry's default.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using BepInEx.Logging;
 
 namespace BepInEx.Configuration
 {
     public class ConfigFile
     {
+        private static readonly ManualLogSource log = new ManualLogSource("BepInEx");
         private readonly Dictionary<string, string> written = new Dictionary<string, string>();
         private readonly List<ConfigEntryBase> entries = new List<ConfigEntryBase>();
 
@@ -47,7 +50,14 @@ namespace BepInEx.Configuration
             entry = new ConfigEntry<T>(section, key, defaultValue, description);
             if (written.TryGetValue(section + "\n" + key, out string text))
             {
-                entry.Value = (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+                try
+                {
+                    entry.Value = (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
+                }
+                catch (Exception e) when (e is FormatException || e is OverflowException)
+                {
+                    log.LogWarning("[" + section + "] " + key + " = " + text + " is not a " + typeof(T).Name + "; the default " + entry.Value + " is kept");
+                }
             }
             entries.Add(entry);
             Save();

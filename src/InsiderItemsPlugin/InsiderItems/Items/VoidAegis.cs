@@ -71,7 +71,7 @@ namespace InsiderItems.Items
 
                 if (itemCount > 0)
                 {
-                    attackerBody.baseMaxShield += boost.Value;
+                    attackerBody.baseMaxShield += boost.Value * itemCount;
                 }
             }
         }
