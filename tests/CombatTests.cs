@@ -123,7 +123,10 @@ namespace InsiderItems.Tests
             With("Item: Quantum Scrapper", "Kill Requirement", 2, () =>
             {
                 CharacterBody player = Player(ScrapGenerator.instance.ItemDef);
+                CharacterBody other = Player(ScrapGenerator.instance.ItemDef);
                 Hit(player, Monster("LemurianBody"), 100f);
+                Hit(Player(), Monster("LemurianBody"), 100f);
+                Hit(other, Monster("LemurianBody"), 100f);
                 Assert.Equal(0, player.inventory.GetItemCount(RoR2Content.Items.ScrapWhite));
                 Hit(player, Monster("LemurianBody"), 100f);
                 Assert.Equal(2, player.inventory.GetItemCount(RoR2Content.Items.ScrapWhite));

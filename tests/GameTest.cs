@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using BepInEx.Configuration;
 using InsiderItems;
 using RoR2;
@@ -11,8 +13,8 @@ using Xunit;
 
 namespace InsiderItems.Tests
 {
-    // Loads the plugin once, as the example does, after writing a user's .cfg; each test then gets a new run
-    // and leaves no body or player behind.
+    // Loads the plugin once, as the example does, after writing a user's .cfg; each test then gets a profile with
+    // nothing unlocked and a new run, and leaves no body or player behind.
     public abstract class GameTest : IDisposable
     {
         protected static readonly InsiderItemsPlugin Plugin;
@@ -33,6 +35,7 @@ namespace InsiderItems.Tests
 
         protected GameTest()
         {
+            ((HashSet<string>)typeof(UserProfile).GetField("unlocks", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(UserProfile.local)).Clear();
             new GameObject("Run").AddComponent<Run>();
         }
 
@@ -90,6 +93,20 @@ namespace InsiderItems.Tests
         }
 
         protected static float TimeOf(CharacterBody body, BuffDef buff) => body.timedBuffs.Single(timed => timed.buffDef == buff).timer;
+
+        // Runs a call on a client that is not the host.
+        protected static void AsClient(Action action)
+        {
+            UnityEngine.Networking.NetworkServer.active = false;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                UnityEngine.Networking.NetworkServer.active = true;
+            }
+        }
 
         // Sets a config value for the length of one call.
         protected static void With<T>(string section, string key, T value, Action action)

@@ -98,6 +98,7 @@ namespace InsiderItems.Tests
         public void BrassTrumpetGivesBarrierAndWithStacksWarCry()
         {
             CharacterBody player = Holding("JOURNAL", Trumpet.instance.ItemDef);
+            Hit(Monster(), player, 50f);
             player.equipmentSlot.ExecuteIfReady();
             Assert.Equal(110f, player.healthComponent.barrier);
             Assert.False(player.HasBuff(RoR2Content.Buffs.WarCryBuff));

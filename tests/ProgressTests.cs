@@ -57,7 +57,7 @@ namespace InsiderItems.Tests
                 TeamManager.instance.GiveTeamExperience(TeamIndex.Player, 20);
                 player = player.master.GetBody();
                 Assert.NotSame(old, player);
-                Assert.True(old.HasBuff(RoR2Content.Buffs.Immune));
+                Assert.True(player.HasBuff(RoR2Content.Buffs.Immune));
                 Assert.DoesNotContain(player.master.bodyPrefab.name, RemovedBodies);
                 Assert.True(Stage.stage1PodConVar.value);
             }
@@ -73,6 +73,7 @@ namespace InsiderItems.Tests
             RunArtifactManager.instance.SetArtifactEnabledServer(Changeling.instance.ArtifactDef, true);
             TeamManager.instance.GiveTeamExperience(TeamIndex.Monster, 20);
             Assert.NotSame(monster, monster.master.GetBody());
+            Assert.True(monster.master.GetBody().HasBuff(RoR2Content.Buffs.Immune));
 
             CharacterBody player = Player();
             Changeling.playerChange.Value = false;
@@ -85,6 +86,7 @@ namespace InsiderItems.Tests
         public void ArtifactOfDissolutionTurnsItemsIntoDustFromStageThree()
         {
             CharacterBody player = Player();
+            CharacterBody other = Player(RoR2Content.Items.Feather);
             player.inventory.GiveItem(RoR2Content.Items.Feather, 10);
             Run.instance.stageClearCount = 10;
             player.inventory.GiveItem(RoR2Content.Items.Seed);
@@ -101,6 +103,12 @@ namespace InsiderItems.Tests
             Assert.Equal(1, player.inventory.GetItemCount(RoR2Content.Items.Clover));
             Assert.Equal(3, player.inventory.GetItemCount(RoR2Content.Items.Feather) + player.inventory.GetItemCount(RoR2Content.Items.Seed));
             Assert.Equal(9, player.master.GetComponent<CharacterMasterNotificationQueue>().notifications.Count);
+            Assert.Equal(1, other.inventory.GetItemCount(RoR2Content.Items.Feather));
+            Assert.Null(other.master.GetComponent<CharacterMasterNotificationQueue>());
+
+            UnityEngine.Object.Destroy(player.gameObject);
+            player.inventory.GiveItem(RoR2Content.Items.Clover);
+            Assert.Equal(13, player.inventory.GetItemCount(DissolutionDust.instance.ItemDef));
         }
 
         [Fact]
@@ -108,6 +116,10 @@ namespace InsiderItems.Tests
         {
             CharacterBody player = Player();
             CharacterBody monster = Monster();
+            for (int i = 0; i < 10; i++)
+            {
+                Hit(monster, player, 1f, crit: true);
+            }
             for (int i = 0; i < 9; i++)
             {
                 Hit(player, monster, 1f, crit: true);
@@ -122,8 +134,11 @@ namespace InsiderItems.Tests
         {
             CharacterBody player = Player();
             Hit(player, Monster("LemurianBody"), 80f);
-            Assert.False(UserProfile.local.HasUnlockable(Accelerator.instance.UnlockableDef));
             CharacterBody elite = Monster("LemurianBody");
+            elite.isElite = true;
+            Hit(Player(), elite, 80f);
+            Assert.False(UserProfile.local.HasUnlockable(Accelerator.instance.UnlockableDef));
+            elite = Monster("LemurianBody");
             elite.isElite = true;
             Hit(player, elite, 80f);
             Assert.True(UserProfile.local.HasUnlockable(Accelerator.instance.UnlockableDef));
@@ -132,11 +147,20 @@ namespace InsiderItems.Tests
         [Fact]
         public void MainEndingWithChangelingSoulUnlocksOddEgg()
         {
-            Player(ChangelingSoul.instance.ItemDef);
+            CharacterBody player = Player(ChangelingSoul.instance.ItemDef);
             Run.instance.BeginGameOver(new GameEndingDef());
             Assert.False(UserProfile.local.HasUnlockable(BitterRoot.instance.UnlockableDef));
+
+            player.inventory.RemoveItem(ChangelingSoul.instance.ItemDef);
+            new UnityEngine.GameObject("Gone").AddComponent<PlayerCharacterMasterController>();
+            Player(ChangelingSoul.instance.ItemDef);
             new UnityEngine.GameObject("Run").AddComponent<Run>();
             Run.instance.BeginGameOver(RoR2Content.GameEndings.MainEnding);
+            Assert.False(UserProfile.local.HasUnlockable(BitterRoot.instance.UnlockableDef));
+
+            player.inventory.GiveItem(ChangelingSoul.instance.ItemDef);
+            new UnityEngine.GameObject("Run").AddComponent<Run>();
+            AsClient(() => Run.instance.BeginGameOver(RoR2Content.GameEndings.MainEnding));
             Assert.True(UserProfile.local.HasUnlockable(BitterRoot.instance.UnlockableDef));
         }
     }

@@ -42,12 +42,16 @@ namespace InsiderItems.Tests
             Assert.Equal(12f * (1f + cap.damageMultAdd / 75f), body.damage, 3);
             Assert.Equal(7f * (1f + cap.moveSpeedMultAdd / 75f), body.moveSpeed, 3);
             Assert.Equal(1f + cap.attackSpeedMultAdd / 75f, body.attackSpeed, 3);
+
+            body.inventory.GiveItem(YellowCap.instance.ItemDef, 4);
+            Assert.Equal(12f * (1f + cap.damageMultAdd / 25f), body.damage, 3);
         }
 
         [Fact]
         public void CheapDrumstickAddsAttackSpeed()
         {
             Assert.Equal(1.56f, Player(Drumstick.instance.ItemDef, Drumstick.instance.ItemDef).attackSpeed, 3);
+            AsClient(() => Assert.Equal(1.28f, Player(Drumstick.instance.ItemDef).attackSpeed, 3));
         }
 
         [Fact]
@@ -55,6 +59,8 @@ namespace InsiderItems.Tests
         {
             CharacterBody body = Player();
             body.AddBuff(CheeseBuff.instance.Def);
+            Assert.Equal(11f, body.moveSpeed, 3);
+            AsClient(body.RecalculateStats);
             Assert.Equal(11f, body.moveSpeed, 3);
         }
 
@@ -87,6 +93,8 @@ namespace InsiderItems.Tests
             body.inventory.GiveItem(ChangelingSoul.instance.ItemDef, 2);
             Assert.Equal(4f, body.skillLocator.utility.finalRechargeInterval);
             Assert.Equal(6f, body.skillLocator.special.finalRechargeInterval);
+            AsClient(body.RecalculateStats);
+            Assert.Equal(4f, body.skillLocator.utility.finalRechargeInterval);
         }
     }
 }

@@ -16,10 +16,9 @@ namespace InsiderItems
 
         private static AssetBundle Load(string name)
         {
-            using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(name))
-            {
-                return AssetBundle.LoadFromStream(stream);
-            }
+            // The bundle reads from its stream for as long as it is loaded, so the stream stays open.
+            var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(name);
+            return AssetBundle.LoadFromStream(stream);
         }
     }
 }

@@ -28,8 +28,6 @@ namespace InsiderItems
                 ((EquipmentBase)Activator.CreateInstance(type)).Init(Config);
             }
 
-            // The buffs are hooked after the items, so their hooks wrap the items': Shocked, which turns the hit
-            // it boosts into a non-critical one, acts only once Charging Block has counted the crit.
             new Shocked().Init();
             new CheeseBuff().Init();
             new WrenchAttack().Init();

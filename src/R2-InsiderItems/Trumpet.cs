@@ -58,7 +58,7 @@ namespace InsiderItems.Items
 					int count = slot.inventory.GetItemCount(Trumpet.instance.ItemDef);
 					if(count > 0)
                     {
-						body.healthComponent.AddBarrier(body.healthComponent.combinedHealth);
+						body.healthComponent.AddBarrier(body.healthComponent.fullCombinedHealth);
 						if(count > 1)
                         {
 							body.AddTimedBuff(RoR2Content.Buffs.WarCryBuff, 6 * (count - 1));

@@ -328,6 +328,7 @@ namespace RoR2
         public float fullHealth => body.maxHealth;
         public float fullShield => body.maxShield;
         public float combinedHealth => health + shield + barrier;
+        public float fullCombinedHealth => fullHealth + fullShield;
         public bool isHealthLow => health + shield <= (fullHealth + fullShield) * 0.25f;
 
         private void Awake() => body = GetComponent<CharacterBody>();
@@ -380,7 +381,7 @@ namespace RoR2
 
         public float HealFraction(float fraction, ProcChainMask procChainMask) => Heal(fraction * fullHealth, procChainMask);
 
-        public void AddBarrier(float value) => barrier = Mathf.Min(barrier + value, fullHealth + fullShield);
+        public void AddBarrier(float value) => barrier = Mathf.Min(barrier + value, fullCombinedHealth);
     }
 
     public class TeamComponent : MonoBehaviour

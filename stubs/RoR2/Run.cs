@@ -1,5 +1,5 @@
 // Stand-in for Risk of Rain 2's run: the run and its end, teams and levels, artifacts, stage settings, the
-// director's spawns, the local profile with its achievements, and the interactables and equipment slot.
+// director's spawns, the local user and profile with its achievements, and the interactables and equipment slot.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -238,6 +238,14 @@ namespace RoR2
         }
     }
 
+    // The player at this machine: the first player of the run.
+    public class LocalUser
+    {
+        public CharacterMaster cachedMaster => PlayerCharacterMasterController.instances.Count > 0 ? PlayerCharacterMasterController.instances[0].master : null;
+
+        public CharacterBody cachedBody => cachedMaster ? cachedMaster.GetBody() : null;
+    }
+
     public class UserProfile
     {
         public static readonly UserProfile local = new UserProfile();
@@ -394,6 +402,7 @@ namespace RoR2.Achievements
     public abstract class BaseAchievement
     {
         public AchievementDef achievementDef;
+        public readonly LocalUser localUser = new LocalUser();
 
         public virtual void OnInstall()
         {

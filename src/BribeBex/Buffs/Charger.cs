@@ -39,7 +39,7 @@ namespace InsiderItems.Buffs
                                 }
                                 SetStateOnHurt.SetStunOnObject(victim, 3);
                             }
-                            DamageInfo dam = info;
+                            DamageInfo dam = new DamageInfo { attacker = info.attacker, inflictor = info.inflictor, position = info.position, procChainMask = info.procChainMask, procCoefficient = info.procCoefficient, damageType = info.damageType };
                             dam.damage = info.damage * (0.1f * cbAtk.inventory.GetItemCount(Items.Charger.instance.ItemDef) * count);
                             dam.damageColorIndex = DamageColorIndex.Bleed;
                             dam.crit = false;

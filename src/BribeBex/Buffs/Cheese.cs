@@ -21,12 +21,9 @@ namespace InsiderItems.Buffs
         private void Activate(On.RoR2.CharacterBody.orig_RecalculateStats orig, CharacterBody self)
         {
             orig(self);
-            if (NetworkServer.active)
+            if (self.HasBuff(instance.Def))
             {
-                if (self.HasBuff(instance.Def))
-                {
-                    self.moveSpeed += 4f;
-                }
+                self.moveSpeed += 4f;
             }
         }
     }

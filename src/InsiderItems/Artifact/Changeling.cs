@@ -114,10 +114,10 @@ namespace InsiderItems.Artifact
                 Log.LogInfo("ChangelingSoul: changed into " + body.master.bodyPrefab.name);
 
                 //functions
-                body.AddTimedBuff(RoR2Content.Buffs.Immune, 6);
                 bool fuckYou = Stage.stage1PodConVar.value;
                 Stage.stage1PodConVar.SetBool(false);
                 body.master.Respawn(body.master.GetBody().transform.position, body.master.GetBody().transform.rotation);
+                body.master.GetBody().AddTimedBuff(RoR2Content.Buffs.Immune, 6);
                 Stage.stage1PodConVar.SetBool(fuckYou);
             }
         }

@@ -44,9 +44,9 @@ namespace InsiderItems.Artifact
             {
                 foreach (PlayerCharacterMasterController playerCharacterMasterController in PlayerCharacterMasterController.instances)
                 {
-                    if (playerCharacterMasterController.master)
+                    if (playerCharacterMasterController.master && playerCharacterMasterController.master.inventory == self)
                     {
-                        CharacterBody body = playerCharacterMasterController.body;
+                        CharacterMaster master = playerCharacterMasterController.master;
 
                         for (int i = 0; i < (stage-2); i++)
                         {
@@ -72,7 +72,7 @@ namespace InsiderItems.Artifact
                                 self.GiveItem(dust);
                                 if (Notif.Value)
                                 {
-                                    CharacterMasterNotificationQueue.PushItemTransformNotification(body.master, itemIndex, dust.itemIndex, CharacterMasterNotificationQueue.TransformationType.Default);
+                                    CharacterMasterNotificationQueue.PushItemTransformNotification(master, itemIndex, dust.itemIndex, CharacterMasterNotificationQueue.TransformationType.Default);
                                 }
                             }
                         }

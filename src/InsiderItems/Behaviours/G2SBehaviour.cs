@@ -21,17 +21,25 @@ namespace InsiderItems.Behaviours
         private void Hooks()
         {
             GlobalEventManager.onCharacterDeathGlobal += GlobalEventManager_onCharacterDeathGlobal;
-            Run.onRunStartGlobal += (Run _) => {
-                GlobalEventManager.onCharacterDeathGlobal -= GlobalEventManager_onCharacterDeathGlobal;
-                Destroy(this);
-            };
+            Run.onRunStartGlobal += Run_onRunStartGlobal;
+        }
+
+        private void Run_onRunStartGlobal(Run _)
+        {
+            Destroy(this);
+        }
+
+        private void OnDestroy()
+        {
+            GlobalEventManager.onCharacterDeathGlobal -= GlobalEventManager_onCharacterDeathGlobal;
+            Run.onRunStartGlobal -= Run_onRunStartGlobal;
         }
 
         private void GlobalEventManager_onCharacterDeathGlobal(DamageReport report)
         {
             if (NetworkServer.active)
             {
-                if (report.attackerBody != null && report.attackerBody.inventory != null) //if attacker has inventory
+                if (report.attackerBody != null && report.attackerBody.inventory != null && report.attackerBody.master == GetComponent<CharacterMaster>()) //if attacker has inventory and is this master's body
                 {
                     CharacterBody atk = report.attackerBody;
                     int itemCount = atk.inventory.GetItemCount(Items.ScrapGenerator.instance.ItemDef);

@@ -98,7 +98,7 @@ namespace InsiderItems.Items
                 {
                     if (Util.CheckRoll(chance.Value, attacker.master))
                     { // chance roll, damage boost
-                        DamageInfo newdmg = info;
+                        DamageInfo newdmg = new DamageInfo { attacker = info.attacker, inflictor = info.inflictor, crit = info.crit, position = info.position, procChainMask = info.procChainMask };
                         newdmg.procCoefficient = 1.0f;
                         newdmg.force = Vector3.zero;
                         newdmg.damage = info.damage * (boost.Value + ((boost.Value / 4) * (amt - 1)));

@@ -123,7 +123,7 @@ namespace InsiderItems.Items
 
         public static void SoulIncrease(CharacterBody body, RecalculateStatsAPI.StatHookEventArgs args)
         {
-            if (NetworkServer.active && body != null && body.inventory != null)
+            if (body != null && body.inventory != null)
             {
                 int itemcount = body.inventory.GetItemCount(instance.ItemDef);
                 if (itemcount > 1)
@@ -154,10 +154,10 @@ namespace InsiderItems.Items
                     }
                     body.master.bodyPrefab = bodyList[UnityEngine.Random.Range(0, bodyList.Count)];
                     Log.LogInfo("ChangelingSoul: changed into " + body.master.bodyPrefab.name);
-                    body.AddTimedBuff(RoR2Content.Buffs.Immune, 6f);
                     bool flag = Stage.stage1PodConVar.value;
                     Stage.stage1PodConVar.SetBool(false);
                     body.master.Respawn(body.master.GetBody().transform.position, body.master.GetBody().transform.rotation);
+                    body.master.GetBody().AddTimedBuff(RoR2Content.Buffs.Immune, 6f);
                     Stage.stage1PodConVar.SetBool(flag);
                 }
             }

@@ -58,16 +58,13 @@ namespace InsiderItems.Items
         {
             orig(self);
 
-            if (NetworkServer.active)
+            if (self)
             {
-                if (self)
+                if (instance.GetCount(self) > 0)
                 {
-                    if (instance.GetCount(self) > 0)
-                    {
-                        float num = boost.Value * instance.GetCount(self);
+                    float num = boost.Value * instance.GetCount(self);
 
-                        self.attackSpeed += num;
-                    }
+                    self.attackSpeed += num;
                 }
             }
         }

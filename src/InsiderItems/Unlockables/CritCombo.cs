@@ -52,7 +52,7 @@ namespace InsiderItems.Unlockable
             orig.Invoke(self, info, victim);
             if (NetworkServer.active)
             {
-                if (info.crit)
+                if (info.crit && localUser.cachedBody && info.attacker == localUser.cachedBody.gameObject)
                 {
                     countCrit += 1;
                     if (countCrit >= 10)

@@ -61,7 +61,7 @@ namespace InsiderItems.Unlockable
                 {
                     if (body.teamComponent.teamIndex == TeamIndex.Monster || body.teamComponent.teamIndex == TeamIndex.Neutral)
                     {
-                        if (damageInfo.damage >= body.healthComponent.fullHealth && body.isElite)
+                        if (damageInfo.damage >= body.healthComponent.fullHealth && body.isElite && localUser.cachedBody && damageInfo.attacker == localUser.cachedBody.gameObject)
                         {
                             Grant();
                         }

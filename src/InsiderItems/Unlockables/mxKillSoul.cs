@@ -49,17 +49,14 @@ namespace InsiderItems.Unlockable
 
         public void OnClientGameOverGlobal(Run run, RunReport report)
         {
-            if (NetworkServer.active)
+            if (report.gameEnding == RoR2Content.GameEndings.MainEnding)
             {
-                if (report.gameEnding == RoR2Content.GameEndings.MainEnding)
-                {
-                    foreach (RunReport.PlayerInfo playerInfo in report.playerInfos)
-                    { // each player
-                        if (playerInfo.master.inventory.GetItemCount(Items.ChangelingSoul.instance.ItemDef) > 0)
-                        {
-                            Grant();
-                            break;
-                        }
+                foreach (RunReport.PlayerInfo playerInfo in report.playerInfos)
+                { // each player
+                    if (playerInfo.master && playerInfo.master == localUser.cachedMaster && playerInfo.master.inventory.GetItemCount(Items.ChangelingSoul.instance.ItemDef) > 0)
+                    {
+                        Grant();
+                        break;
                     }
                 }
             }

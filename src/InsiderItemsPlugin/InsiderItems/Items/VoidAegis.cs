@@ -72,6 +72,7 @@ namespace InsiderItems.Items
                 if (itemCount > 0)
                 {
                     attackerBody.baseMaxShield += boost.Value * itemCount;
+                    attackerBody.RecalculateStats();
                 }
             }
         }

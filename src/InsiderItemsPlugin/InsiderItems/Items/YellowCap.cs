@@ -77,7 +77,7 @@ namespace InsiderItems.Items
         {
             if (GetCount(body) > 0)
             {
-                int countDiv = 100 - ((GetCount(body) - 1) * 25);
+                int countDiv = Math.Max(100 - ((GetCount(body) - 1) * 25), 25);
 
                 args.damageMultAdd += damageMultAdd / countDiv;
 
