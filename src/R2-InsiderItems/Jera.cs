@@ -81,8 +81,8 @@ namespace InsiderItems.Items
 				{
 					jera.Split(body);
 				}
-				var countish = body.inventory.GetItemCount(JeraHealthModifier.instance.ItemDef);
-				for(int i = countish; i < GetCount(body); i++)
+				var curseCount = body.inventory.GetItemCount(JeraHealthModifier.instance.ItemDef);
+				for(int i = curseCount; i < GetCount(body); i++)
 				{
 					body.inventory.GiveItem(JeraHealthModifier.instance.ItemDef);
 				}

@@ -114,11 +114,11 @@ namespace InsiderItems.Artifact
                 Log.LogInfo("ChangelingSoul: changed into " + body.master.bodyPrefab.name);
 
                 //functions
-                bool fuckYou = Stage.stage1PodConVar.value;
+                bool stage1Pod = Stage.stage1PodConVar.value;
                 Stage.stage1PodConVar.SetBool(false);
                 body.master.Respawn(body.master.GetBody().transform.position, body.master.GetBody().transform.rotation);
                 body.master.GetBody().AddTimedBuff(RoR2Content.Buffs.Immune, 6);
-                Stage.stage1PodConVar.SetBool(fuckYou);
+                Stage.stage1PodConVar.SetBool(stage1Pod);
             }
         }
     }

@@ -53,14 +53,14 @@ namespace InsiderItems.Artifact
                             List<ItemIndex> itemAcquisitionOrder = new List<ItemIndex>(self.itemAcquisitionOrder);
                             ItemIndex itemIndex = ItemIndex.None;
                             Util.ShuffleList(itemAcquisitionOrder, new Xoroshiro128Plus(unchecked(Run.instance.seed ^ ((ulong)(uint)Run.instance.stageClearCount))));
-                            foreach (ItemIndex index2 in itemAcquisitionOrder)
+                            foreach (ItemIndex ownedIndex in itemAcquisitionOrder)
                             {
-                                if (index2 != Items.DissolutionDust.instance.ItemDef.itemIndex)
+                                if (ownedIndex != Items.DissolutionDust.instance.ItemDef.itemIndex)
                                 {
-                                    ItemDef itemDef = ItemCatalog.GetItemDef(index2);
+                                    ItemDef itemDef = ItemCatalog.GetItemDef(ownedIndex);
                                     if (itemDef && itemDef.tier != ItemTier.NoTier)
                                     {
-                                        itemIndex = index2;
+                                        itemIndex = ownedIndex;
                                         break;
                                     }
                                 }

@@ -26,7 +26,7 @@ namespace InsiderItems.Items
         public override ItemTag[] ItemTags => new ItemTag[] { ItemTag.Healing, ItemTag.Utility };
 
         private ConfigEntry<float> boost;
-        private ConfigEntry<float> boost2;
+        private ConfigEntry<float> shieldBoost;
 
         public override void Init(ConfigFile config)
         {
@@ -39,7 +39,7 @@ namespace InsiderItems.Items
         public override void CreateConfig(ConfigFile config)
         {
             boost = config.Bind<float>("Item: " + ItemName, "Health Gain", 0.04f, "How much health should be given?");
-            boost2 = config.Bind<float>("Item: " + ItemName, "Shield Gain", 0.04f, "How much shield should be given?");
+            shieldBoost = config.Bind<float>("Item: " + ItemName, "Shield Gain", 0.04f, "How much shield should be given?");
         }
 
         public override ItemDisplayRuleDict CreateItemDisplayRules()
@@ -59,7 +59,7 @@ namespace InsiderItems.Items
             if (amt > 0)
             {
                 args.healthMultAdd += boost.Value * amt;
-                args.baseShieldAdd += boost2.Value * amt * body.maxHealth;
+                args.baseShieldAdd += shieldBoost.Value * amt * body.maxHealth;
             }
         }
     }

@@ -154,11 +154,11 @@ namespace InsiderItems.Items
                     }
                     body.master.bodyPrefab = bodyList[UnityEngine.Random.Range(0, bodyList.Count)];
                     Log.LogInfo("ChangelingSoul: changed into " + body.master.bodyPrefab.name);
-                    bool flag = Stage.stage1PodConVar.value;
+                    bool stage1Pod = Stage.stage1PodConVar.value;
                     Stage.stage1PodConVar.SetBool(false);
                     body.master.Respawn(body.master.GetBody().transform.position, body.master.GetBody().transform.rotation);
                     body.master.GetBody().AddTimedBuff(RoR2Content.Buffs.Immune, 6f);
-                    Stage.stage1PodConVar.SetBool(flag);
+                    Stage.stage1PodConVar.SetBool(stage1Pod);
                 }
             }
         }

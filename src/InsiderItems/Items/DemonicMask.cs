@@ -58,15 +58,15 @@ namespace InsiderItems.Items
                 {
                     if (self.skillLocator.FindSkillSlot(skill) == SkillSlot.Special)
                     {
-                        float turat = skill.cooldownRemaining / 2;
+                        float buffTime = skill.cooldownRemaining / 2;
 
                         int stack = GetCount(self);
 
                         if (stack > 0)
                         {
-                            self.AddTimedBuff(RoR2Content.Buffs.ArmorBoost, turat + (stack - 1));
+                            self.AddTimedBuff(RoR2Content.Buffs.ArmorBoost, buffTime + (stack - 1));
 
-                            self.AddTimedBuff(RoR2Content.Buffs.Cloak, turat + (stack - 1));
+                            self.AddTimedBuff(RoR2Content.Buffs.Cloak, buffTime + (stack - 1));
                         }
                     }
                 }

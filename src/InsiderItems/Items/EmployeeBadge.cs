@@ -87,13 +87,13 @@ namespace InsiderItems
                 {
                     if (self.dropCount >= 1)
                     {
-                        float num = 360f / (float)self.dropCount;
-                        Vector3 vector = Vector3.up * self.dropUpVelocityStrength + self.dropTransform.forward * self.dropForwardVelocityStrength;
-                        Quaternion quaternion = Quaternion.AngleAxis(num, Vector3.up);
+                        float angle = 360f / self.dropCount;
+                        Vector3 velocity = Vector3.up * self.dropUpVelocityStrength + self.dropTransform.forward * self.dropForwardVelocityStrength;
+                        Quaternion rotation = Quaternion.AngleAxis(angle, Vector3.up);
                         for (int i = 0; i < self.dropCount; i++)
                         {
-                            PickupDropletController.CreatePickupDroplet(self.dropPickup, self.dropTransform.position + Vector3.up * 1.5f, vector);
-                            vector = quaternion * vector;
+                            PickupDropletController.CreatePickupDroplet(self.dropPickup, self.dropTransform.position + Vector3.up * 1.5f, velocity);
+                            velocity = rotation * velocity;
                             self.Roll();
                         }
                         self.dropPickup = PickupIndex.none;
