@@ -43,10 +43,10 @@ namespace InsiderItems.Items
 
 		public override void Hooks()
 		{
-			On.RoR2.GlobalEventManager.OnHitEnemy += ChancePoison;
+			On.RoR2.GlobalEventManager.OnHitEnemy += ChanceBurn;
 		}
 
-		public void ChancePoison(On.RoR2.GlobalEventManager.orig_OnHitEnemy orig, GlobalEventManager self, DamageInfo info, GameObject victim)
+		public void ChanceBurn(On.RoR2.GlobalEventManager.orig_OnHitEnemy orig, GlobalEventManager self, DamageInfo info, GameObject victim)
 		{
 			orig(self, info, victim);
 			if (!NetworkServer.active || info.attacker == null || victim == null) return;

@@ -60,7 +60,7 @@ namespace InsiderItems.Items
 
         public override void Hooks()
         {
-            RecalculateStatsAPI.GetStatCoefficients += HealthIncrease;
+            RecalculateStatsAPI.GetStatCoefficients += StatIncrease;
             Run.onRunStartGlobal += Run_onRunStartGlobal;
         }
 
@@ -73,7 +73,7 @@ namespace InsiderItems.Items
             attackSpeedMultAdd = UnityEngine.Random.Range(0, 100);
         }
 
-        public void HealthIncrease(CharacterBody body, RecalculateStatsAPI.StatHookEventArgs args)
+        public void StatIncrease(CharacterBody body, RecalculateStatsAPI.StatHookEventArgs args)
         {
             if (GetCount(body) > 0)
             {
