@@ -50,7 +50,7 @@ namespace InsiderItems.Items
                 Log.LogWarning("[Server] function 'System.Void RoR2.EquipmentSlot::OnEquipmentExecuted()' called on client");
                 return;
             }
-            if ((bool)slot.characterBody && (bool)slot.inventory)
+            if (slot.characterBody && slot.inventory)
             {
 				CharacterBody body = slot.characterBody;
 				if(body != null)

@@ -38,7 +38,7 @@ namespace InsiderItems.Behaviours
                 summonerBodyObject = body.gameObject
             };
 
-            directorSpawnRequest.onSpawnedServer += new System.Action<SpawnCard.SpawnResult>((SpawnCard.SpawnResult result) =>
+            directorSpawnRequest.onSpawnedServer += (SpawnCard.SpawnResult result) =>
             {
                 if (!result.success)
                 {
@@ -50,7 +50,7 @@ namespace InsiderItems.Behaviours
                 spawnedMaster.inventory.GiveItem(JeraHealthModifier.instance.ItemDef, body.inventory.GetItemCount(Items.Jera.instance.ItemDef));
                 spawnedMaster.inventory.GiveItem(JeraCloneIndicator.instance.ItemDef, 1);
                 spawned++;
-            });
+            };
             DirectorCore.instance.TrySpawnObject(directorSpawnRequest);
 
             Destroy(mscCopy);

@@ -61,13 +61,11 @@ namespace InsiderItems.Items
             {
                 if (self && self.skillLocator)
                 {
-                    float turat = boost.Value;
-
                     int stack = GetCount(self);
 
                     if (stack > 0)
                     {
-                        self.AddTimedBuff(RoR2Content.Buffs.SmallArmorBoost, (turat * stack));
+                        self.AddTimedBuff(RoR2Content.Buffs.SmallArmorBoost, (boost.Value * stack));
 
                     }
                 }

@@ -62,9 +62,7 @@ namespace InsiderItems.Items
             {
                 if (instance.GetCount(self) > 0)
                 {
-                    float num = boost.Value * instance.GetCount(self);
-
-                    self.attackSpeed += num;
+                    self.attackSpeed += boost.Value * instance.GetCount(self);
                 }
             }
         }

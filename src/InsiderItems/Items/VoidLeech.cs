@@ -94,9 +94,9 @@ namespace InsiderItems.Items
                     damageInfo.procCoefficient = 0f;
                     damageInfo.inflictor = victimCB.gameObject;
                     damageInfo.force = Vector3.zero;
-                    damageInfo.damage = info.attacker.GetComponent<HealthComponent>().health * (boost.Value + (boost.Value / 2 * ((float)itemCount - 1)));
+                    damageInfo.damage = info.attacker.GetComponent<HealthComponent>().health * (boost.Value + (boost.Value / 2 * (itemCount - 1)));
                     info.attacker.GetComponent<HealthComponent>().TakeDamage(damageInfo);
-                    victimCB.GetComponent<HealthComponent>().Heal(Mathf.CeilToInt(drain * (boost.Value + (boost.Value / 2 * ((float)itemCount - 1)))), new ProcChainMask(), true);
+                    victimCB.GetComponent<HealthComponent>().Heal(Mathf.CeilToInt(drain * (boost.Value + (boost.Value / 2 * (itemCount - 1)))), new ProcChainMask(), true);
                 }
             }
         }

@@ -68,13 +68,13 @@ namespace InsiderItems.Items
                 switch (rand)
                 {
                     case 0:
-                        self.AddTimedBuff(WrenchAttack.instance.Def, (float)(time.Value * itemCount));
+                        self.AddTimedBuff(WrenchAttack.instance.Def, time.Value * itemCount);
                         break;
                     case 1:
-                        self.AddTimedBuff(WrenchDamage.instance.Def, (float)(time.Value * itemCount));
+                        self.AddTimedBuff(WrenchDamage.instance.Def, time.Value * itemCount);
                         break;
                     case 2:
-                        self.AddTimedBuff(WrenchMoveSpeed.instance.Def, (float)(time.Value * itemCount));
+                        self.AddTimedBuff(WrenchMoveSpeed.instance.Def, time.Value * itemCount);
                         break;
                 }
             }

@@ -88,7 +88,7 @@ namespace InsiderItems.Items
                         int itemCount = VoidBehemoth.instance.GetCount(atkBody);
                         if (itemCount > 0 && info.procCoefficient != 0f && info.damage >= vicBody.healthComponent.fullHealth * (boost.Value - (0.05f * (itemCount - 1))))
                         {
-                            float blastRadius = (float)(1.5f + (6 * itemCount));
+                            float blastRadius = 1.5f + (6 * itemCount);
                             blastRadius *= info.procCoefficient;
                             float blastProc = 1f;
                             float blastDamage = Util.OnHitProcDamage(info.damage, atkBody.damage, blastProc);
