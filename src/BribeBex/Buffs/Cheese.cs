@@ -1,6 +1,5 @@
 using UnityEngine;
 using RoR2;
-using UnityEngine.Networking;
 
 namespace InsiderItems.Buffs
 {

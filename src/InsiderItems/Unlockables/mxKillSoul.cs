@@ -3,7 +3,6 @@ using UnityEngine;
 using R2API;
 using R2API.Utils;
 using RoR2.Achievements;
-using UnityEngine.Networking;
 
 namespace InsiderItems.Unlockable
 {
